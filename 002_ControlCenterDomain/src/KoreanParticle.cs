@@ -25,9 +25,8 @@ public static class KoreanParticle
             return word + (jong is 0 or 8 ? "로" : "으로"); // 8 = ㄹ
         }
 
-        // Digits reuse the digit rule, so "1" gives "1으로". Note that this case does not
-        // special-case ㄹ.
-        return word + (HasFinalConsonant(word) ? "으로" : "로");
+        // Digits reuse the digit rule, except 1, 7 and 8 (일·칠·팔), whose ㄹ takes '로'.
+        return word + (HasFinalConsonant(word) && last is not ('1' or '7' or '8') ? "으로" : "로");
     }
 
     public static bool HasFinalConsonant(string word)
