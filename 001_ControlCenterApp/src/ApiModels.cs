@@ -51,3 +51,12 @@ public record CommunityPostDetail(
     string Content,
     DateTime CreatedAt,
     List<CommunityCommentDto> Comments);
+
+// 해시 체인 검증 결과
+public record ChainVerifyResponse(bool IsValid, int RecordCount);
+
+// 구역·센서 종류별 최신 측정값
+public record LatestSensorReading(string ZoneName, string SensorType, double Value, string Unit, DateTime RecordedAt);
+
+// 방문자 본인 출입 신청
+public record ApplyVisitorRequest(string Name, string Contact, string? Gender, bool IsLocalResident, string? Organization, string? Purpose);

@@ -6,6 +6,7 @@ namespace ControlCenter.App;
 using Microsoft.Extensions.Configuration;
 using System.Windows;
 using ControlCenter.App.Models;
+using ControlCenter.App.Services;
 public partial class App : Application
 {
     public static ApiClient Api { get; private set; } = null!;

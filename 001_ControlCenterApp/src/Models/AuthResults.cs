@@ -1,5 +1,17 @@
 namespace ControlCenter.App.Models;
 
+/// <summary>로그인 응답 — 실패 시 Message에 서버의 사유가 담긴다.</summary>
+public class LoginResult
+{
+    public bool Success { get; set; }
+    public string? Message { get; set; }
+    public string? Token { get; set; }
+    public string? Role { get; set; }
+    public string? OrganizationName { get; set; }
+    public string? IndustryProfile { get; set; }
+    public bool MustChangePassword { get; set; }
+}
+
 /// <summary>계정 복구(FindUsername) 응답 — 서버의 FindUsernameResponse와 동일 형식.</summary>
 public class FindUsernameResult
 {

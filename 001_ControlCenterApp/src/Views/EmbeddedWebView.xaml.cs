@@ -1,4 +1,5 @@
 using Microsoft.Web.WebView2.Core;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Web.WebView2.Wpf;
@@ -14,6 +15,8 @@ public partial class EmbeddedWebView : UserControl
     public string? AdditionalAllowedHosts { get; set; }
     public string? StartUrl { get; set; }
     private string[] _allowedHosts = Array.Empty<string>();
+    // 팝업 창이 같은 환경(프로필)으로 만들어지도록 공유한다.
+    internal static CoreWebView2Environment? SharedEnvironment { get; private set; }
 
     public EmbeddedWebView()
     {
@@ -63,6 +66,7 @@ public partial class EmbeddedWebView : UserControl
             // A fixed folder under LocalApplicationData keeps the WebView2 profile, including
             // cookies and logins, across runs and out of the install directory.
             var environment = await CoreWebView2Environment.CreateAsync(userDataFolder: userData);
+            SharedEnvironment = environment;
             await WebView.EnsureCoreWebView2Async(environment);
 
             // DevTools are on only when the setting parses as true. A missing or malformed value

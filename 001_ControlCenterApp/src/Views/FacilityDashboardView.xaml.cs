@@ -26,10 +26,10 @@ public partial class FacilityDashboardView : UserControl
             return;
         }
 
-        // Text is compared to a literal, so the category wording in the XAML items must match it
-        // exactly. Otherwise the environment box stays disabled.
+        // The selected item is compared to a literal, so the category wording in the XAML items must
+        // match it exactly. Text still holds the previous selection while this event runs.
         CultivationEnvironmentComboBox.IsEnabled =
-            FacilityCategoryComboBox.Text == "헴프재배시설";
+            (FacilityCategoryComboBox.SelectedItem as ComboBoxItem)?.Content as string == "헴프재배시설";
     }
 
     private async void AddButton_Click(object sender, RoutedEventArgs e)

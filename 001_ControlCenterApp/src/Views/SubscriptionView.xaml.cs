@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using ControlCenter.Domain.Models;
 
 namespace ControlCenter.App.Views;
 
