@@ -10,8 +10,7 @@ public partial class AuditLogView : UserControl
     {
         InitializeComponent();
         // Loaded fires each time the control enters a visual tree, so both lists refetch on every
-        // re-show. An exception here escapes the async lambda unhandled, unlike VerifyAsync which
-        // catches.
+        // re-show. A failed fetch is shown in that list's verify result text.
         Loaded += async (_, _) =>
         {
             // Sequential awaits: the access records request starts only after the work logs
@@ -55,13 +54,21 @@ public partial class AuditLogView : UserControl
     private async Task RefreshWorkLogsAsync()
     {
         // A null response clears the list rather than keeping old items.
-        WorkLogsListView.ItemsSource =
-            await App.Api.GetAsync<List<WorkLog>>("/api/worklogs");
+        try
+        {
+            WorkLogsListView.ItemsSource =
+                await App.Api.GetAsync<List<WorkLog>>("/api/worklogs");
+        }
+        catch (Exception ex) { WorkLogVerifyResultText.Text = "조회 실패: " + ex.Message; }
     }
 
     private async Task RefreshAccessRecordsAsync()
     {
-        AccessRecordsListView.ItemsSource =
-            await App.Api.GetAsync<List<AccessRecord>>("/api/accessrecords");
+        try
+        {
+            AccessRecordsListView.ItemsSource =
+                await App.Api.GetAsync<List<AccessRecord>>("/api/accessrecords");
+        }
+        catch (Exception ex) { AccessRecordVerifyResultText.Text = "조회 실패: " + ex.Message; }
     }
 }

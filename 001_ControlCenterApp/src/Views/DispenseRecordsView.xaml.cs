@@ -9,13 +9,19 @@ public partial class DispenseRecordsView : UserControl
     public DispenseRecordsView()
     {
         InitializeComponent();
-        // These loads run without a try block, so a failed request here is not caught by this
-        // handler.
+        // A failed request here is shown in the status text.
         Loaded += async (_, _) =>
         {
-            ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<Zone>>("/api/zones");
-            WorkerComboBox.ItemsSource = await App.Api.GetAsync<List<Worker>>("/api/workers");
-            await RefreshListAsync();
+            try
+            {
+                ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<Zone>>("/api/zones");
+                WorkerComboBox.ItemsSource = await App.Api.GetAsync<List<Worker>>("/api/workers");
+                await RefreshListAsync();
+            }
+            catch (Exception ex)
+            {
+                StatusText.Text = "조회 실패: " + ex.Message;
+            }
         };
     }
 
@@ -76,7 +82,14 @@ public partial class DispenseRecordsView : UserControl
 
     private async void ExpiringSoonCheckBox_Changed(object sender, RoutedEventArgs e)
     {
-        await RefreshListAsync();
+        try
+        {
+            await RefreshListAsync();
+        }
+        catch (Exception ex)
+        {
+            StatusText.Text = "조회 실패: " + ex.Message;
+        }
     }
 
     private async Task RefreshListAsync()

@@ -26,12 +26,19 @@ public partial class DisposalsView : UserControl
         Loaded += async (_, _) =>
         {
             // Workers are fetched once and the same list feeds both the creator and approver
-            // boxes. Nothing here catches a failed fetch in the Loaded handler.
-            var workers = await App.Api.GetAsync<List<Worker>>("/api/workers");
-            ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<Zone>>("/api/zones");
-            CreatorComboBox.ItemsSource = workers;
-            ApproverComboBox.ItemsSource = workers;
-            await RefreshListAsync();
+            // boxes. A failed fetch is shown in the status text.
+            try
+            {
+                var workers = await App.Api.GetAsync<List<Worker>>("/api/workers");
+                ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<Zone>>("/api/zones");
+                CreatorComboBox.ItemsSource = workers;
+                ApproverComboBox.ItemsSource = workers;
+                await RefreshListAsync();
+            }
+            catch (Exception ex)
+            {
+                StatusText.Text = "조회 실패: " + ex.Message;
+            }
         };
     }
 

@@ -12,9 +12,12 @@ public partial class FacilityStatusView : UserControl
         InitializeComponent();
         Loaded += async (_, _) =>
         {
-            // No try here: if the zones request fails, the exception escapes the async void Loaded
-            // handler and the latest list is never loaded.
-            ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<ControlCenter.Domain.Entities.Zone>>("/api/zones");
+            // A failed zones request is shown in the status text; the latest list still loads.
+            try
+            {
+                ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<ControlCenter.Domain.Entities.Zone>>("/api/zones");
+            }
+            catch (Exception ex) { StatusText.Text = "조회 실패: " + ex.Message; }
             await RefreshLatestAsync();
         };
     }
@@ -32,7 +35,12 @@ public partial class FacilityStatusView : UserControl
         {
             // The value is parsed with the invariant culture, so the decimal separator is always
             // "."; the unit text goes out unchecked and may be empty.
-            await App.Api.PostAsync("/api/sensorreadings", new { zoneId = zone.Id, sensorType, value, unit = UnitBox.Text });
+            var response = await App.Api.PostAsync("/api/sensorreadings", new { zoneId = zone.Id, sensorType, value, unit = UnitBox.Text });
+            if (!response.IsSuccessStatusCode)
+            {
+                StatusText.Text = "입력 실패: " + await response.Content.ReadAsStringAsync();
+                return;
+            }
             StatusText.Text = "입력되었습니다.";
             ValueBox.Clear();
             // Reloads the list so the new reading shows; a failure here is reported as a lookup

@@ -16,7 +16,17 @@ public partial class VisitorApplicationView : UserControl
     public VisitorApplicationView()
     {
         InitializeComponent();
-        Loaded += async (_, _) => await RefreshAsync();
+        Loaded += async (_, _) =>
+        {
+            try
+            {
+                await RefreshAsync();
+            }
+            catch (Exception ex)
+            {
+                StatusText.Text = $"목록 조회 실패: {ex.Message}";
+            }
+        };
     }
 
     private async void ApplyButton_Click(object sender, RoutedEventArgs e)

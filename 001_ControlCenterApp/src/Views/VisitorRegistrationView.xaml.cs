@@ -53,13 +53,18 @@ public partial class VisitorRegistrationView : UserControl
 
         try
         {
-            await App.Api.PostAsync("/api/visitors", new
+            var response = await App.Api.PostAsync("/api/visitors", new
             {
                 Name = NameBox.Text,
                 Organization = OrganizationBox.Text,
                 Purpose = PurposeBox.Text,
                 Contact = ContactBox.Text,
             });
+            if (!response.IsSuccessStatusCode)
+            {
+                StatusText.Text = $"등록 실패: {await response.Content.ReadAsStringAsync()}";
+                return;
+            }
 
             StatusText.Text = "등록되었습니다.";
             NameBox.Clear();

@@ -10,13 +10,20 @@ public partial class WorkLogView : UserControl
     public WorkLogView()
     {
         InitializeComponent();
-        // Loads workers and zones before the list so the combo boxes fill first; an exception here
-        // is not caught, unlike in submit.
+        // Loads workers and zones before the list so the combo boxes fill first; a failure is shown
+        // in the status text.
         Loaded += async (_, _) =>
         {
-            WorkerComboBox.ItemsSource = await App.Api.GetAsync<List<Worker>>("/api/workers");
-            ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<Zone>>("/api/zones");
-            await RefreshListAsync();
+            try
+            {
+                WorkerComboBox.ItemsSource = await App.Api.GetAsync<List<Worker>>("/api/workers");
+                ZoneComboBox.ItemsSource = await App.Api.GetAsync<List<Zone>>("/api/zones");
+                await RefreshListAsync();
+            }
+            catch (Exception ex)
+            {
+                StatusText.Text = "조회 실패: " + ex.Message;
+            }
         };
     }
 
@@ -34,7 +41,7 @@ public partial class WorkLogView : UserControl
         {
             // The timestamp is taken in UTC on the client at submit time, not when the work
             // happened.
-            await App.Api.PostAsync("/api/worklogs", new
+            var response = await App.Api.PostAsync("/api/worklogs", new
             {
                 workerId = worker.Id,
                 zoneId = zone.Id,
@@ -43,6 +50,11 @@ public partial class WorkLogView : UserControl
                 description = DescriptionBox.Text,
                 createdBy = "ControlCenter.App"
             });
+            if (!response.IsSuccessStatusCode)
+            {
+                StatusText.Text = "작성 실패: " + await response.Content.ReadAsStringAsync();
+                return;
+            }
             StatusText.Text = "작성되었습니다.";
             // Inputs are cleared only after a successful post, so a failed submit keeps the typed
             // text for retry.
