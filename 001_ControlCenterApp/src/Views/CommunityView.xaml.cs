@@ -83,9 +83,7 @@ public partial class CommunityView : UserControl
 
     private async Task ShowPostDetailAsync(int postId)
     {
-        // The id is stored before the fetch, so a failed or null fetch still targets comments at
-        // this post while the old detail stays visible.
-        _selectedPostId = postId;
+        // The id is stored only once the detail is shown, so comments go to the post on screen.
         try
         {
             var detail = await App.Api.GetAsync<CommunityPostDetail>($"/api/communityposts/{postId}");
@@ -95,6 +93,7 @@ public partial class CommunityView : UserControl
                 return;
             }
 
+            _selectedPostId = postId;
             DetailAuthorText.Text = detail.AuthorDisplayName;
             DetailDateText.Text = detail.CreatedAt.ToLocalTime().ToString("yyyy-MM-dd HH:mm");
             DetailTitleText.Text = detail.Title;

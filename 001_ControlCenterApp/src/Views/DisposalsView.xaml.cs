@@ -86,6 +86,7 @@ public partial class DisposalsView : UserControl
 
     private async void ApproveButton_Click(object sender, RoutedEventArgs e)
     {
+        ActionStatusText.ClearValue(TextBlock.ForegroundProperty);
         // Approve and evidence upload act on the record selected in the list, so a selection is
         // required first.
         if (DisposalsListView.SelectedItem is not DisposalRecord selected)
@@ -118,6 +119,7 @@ public partial class DisposalsView : UserControl
 
     private async void UploadEvidenceButton_Click(object sender, RoutedEventArgs e)
     {
+        ActionStatusText.ClearValue(TextBlock.ForegroundProperty);
         if (DisposalsListView.SelectedItem is not DisposalRecord selected)
         {
             ActionStatusText.Text = "먼저 목록에서 폐기 기록을 선택하세요.";
@@ -168,8 +170,8 @@ public partial class DisposalsView : UserControl
             ActionStatusText.Text = result.IsValid
                 ? $"✔ 검증됨 ({result.RecordCount}건)"
                 : $"✘ 변조 의심! ({result.RecordCount}건 중 불일치 발견)";
-            // Only this handler sets the foreground colour. Other handlers later write to the same
-            // text without resetting it, so the last verify colour stays on later messages.
+            // Only this handler sets the foreground colour; approve and upload clear it before they
+            // write to the same text.
             ActionStatusText.Foreground = result.IsValid ? Brushes.Green : Brushes.Red;
         }
         catch (Exception ex)

@@ -112,9 +112,16 @@ public partial class EmbeddedWebView : UserControl
         popup.Show();
         popup.InitializeAsync().ContinueWith(task =>
         {
-            // Reading task.Result rethrows if popup initialization failed. Then Complete is never
-            // reached.
-            e.NewWindow = task.Result;
+            // If popup initialization failed, no window opens and the empty popup closes.
+            if (task.IsCompletedSuccessfully)
+            {
+                e.NewWindow = task.Result;
+            }
+            else
+            {
+                e.Handled = true;
+                popup.Close();
+            }
             deferral.Complete();
         }, TaskScheduler.FromCurrentSynchronizationContext());
     }
