@@ -3,8 +3,6 @@ using Microsoft.Extensions.Configuration;
 
 namespace ControlCenter.App;
 
-using Microsoft.Extensions.Configuration;
-using System.Windows;
 using ControlCenter.App.Models;
 using ControlCenter.App.Services;
 public partial class App : Application

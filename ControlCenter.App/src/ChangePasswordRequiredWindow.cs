@@ -3,7 +3,6 @@ using System.Windows;
 namespace ControlCenter.App;
 
 using ControlCenter.App.Models;
-using System.Windows;
 
 public partial class ChangePasswordRequiredWindow : Window
 {

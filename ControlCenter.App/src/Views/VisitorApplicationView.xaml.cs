@@ -113,8 +113,7 @@ public partial class VisitorApplicationView : UserControl
     /// </summary>
     private async Task RefreshAsync()
     {
-        var visitors = await App.Api.GetAsync<System.Collections.Generic.List<Visitor>>("/api/visitors");
         // A null result leaves the list empty.
-        ApplicationsListView.ItemsSource = visitors;
+        ApplicationsListView.ItemsSource = await App.Api.GetAsync<System.Collections.Generic.List<Visitor>>("/api/visitors");
     }
 }

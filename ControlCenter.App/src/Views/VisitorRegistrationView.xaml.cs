@@ -83,8 +83,7 @@ public partial class VisitorRegistrationView : UserControl
     {
         try
         {
-            var visitors = await App.Api.GetAsync<System.Collections.Generic.List<Visitor>>("/api/visitors");
-            VisitorsListView.ItemsSource = visitors;
+            VisitorsListView.ItemsSource = await App.Api.GetAsync<System.Collections.Generic.List<Visitor>>("/api/visitors");
         }
         catch (Exception ex)
         {

@@ -72,7 +72,6 @@ public partial class WorkLogView : UserControl
 
     private async Task RefreshListAsync()
     {
-        var logs = await App.Api.GetAsync<List<WorkLog>>("/api/worklogs");
-        WorkLogsListView.ItemsSource = logs;
+        WorkLogsListView.ItemsSource = await App.Api.GetAsync<List<WorkLog>>("/api/worklogs");
     }
 }
