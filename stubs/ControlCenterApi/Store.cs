@@ -11,7 +11,7 @@ public record CommunityPost(int Id, string AuthorDisplayName, string Title, stri
 public record SupportInquiry(int Id, string Name, string? Contact, string Message, DateTime SubmittedAt);
 public record ChainVerifyResult(bool IsValid, int RecordCount);
 
-// 추가 전용 해시 체인(C1): 새 기록의 CurrentHash = SHA-256(PreviousHash | 자기 필드).
+// 추가 전용 해시 체인: 새 기록의 CurrentHash = SHA-256(PreviousHash | 자기 필드).
 public class Chain<T>(Func<T, object?[]> fields, Func<T, (string Previous, string Current)> hashes, Action<T, string, string> setHashes)
 {
     public List<T> Records { get; } = [];

@@ -8,7 +8,7 @@ public record ManualSection(string Title, string Content);
 
 /// <summary>
 /// 임베디드 리소스 Manual.md를 ## 헤딩 기준으로 섹션 분리해 메모리에 로드하고,
-/// 질의 토큰과 섹션을 매칭 점수로 비교해 관련 섹션 상위 N개를 반환한다 (POC6 ⑰).
+/// 질의 토큰과 섹션을 매칭 점수로 비교해 관련 섹션 상위 N개를 반환한다.
 /// AI/LLM 연결 없이 키워드 매칭만으로 동작한다.
 /// </summary>
 public class ManualService

@@ -16,7 +16,7 @@ public class AccessRecord
     public DateTime CheckInAt { get; set; } = DateTime.UtcNow;
     public DateTime? CheckOutAt { get; set; }
 
-    // 변조 방지 체인(C1).
+    // 변조 방지 체인.
     public string PreviousHash { get; set; } = string.Empty;
     public string CurrentHash { get; set; } = string.Empty;
 }

@@ -29,7 +29,7 @@ public class DisposalRecord
     // 증빙 파일 이름
     public List<string> EvidenceFileNames { get; set; } = [];
 
-    // 변조 방지 체인(C1). 승인·증빙은 체인 값을 바꾸지 않는다.
+    // 변조 방지 체인. 승인·증빙은 체인 값을 바꾸지 않는다.
     public string PreviousHash { get; set; } = string.Empty;
     public string CurrentHash { get; set; } = string.Empty;
 }

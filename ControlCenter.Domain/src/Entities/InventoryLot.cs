@@ -34,7 +34,7 @@ public class InventoryLot
     public int? ParentLotId { get; set; }      // 분할·전환된 로트의 상위 로트(1단계)
     public InventoryLot? ParentLot { get; set; }
 
-    // 소진됨(Phase 3, 출하/폐기 또는 종료). 소진 로트에는 일지 기록 불가.
+    // 소진됨(출하/폐기 또는 종료). 소진 로트에는 일지 기록 불가.
     public bool IsClosed { get; set; }
 
     public DateTime CreatedAt { get; set; } = DateTime.UtcNow;

@@ -41,7 +41,7 @@ public class InventoryTransaction
     // 폐기 신청을 역참조한다. 그 외 변동에서는 NULL.
     public int? RelatedDisposalId { get; set; }
 
-    // 변조 방지 체인(C1).
+    // 변조 방지 체인.
     public string PreviousHash { get; set; } = string.Empty;
     public string CurrentHash { get; set; } = string.Empty;
 }

@@ -21,7 +21,7 @@ public class WorkLog
     public string CreatedBy { get; set; } = string.Empty;
     public DateTime CreatedAt { get; set; } = DateTime.UtcNow;
 
-    // 변조 방지 체인(C1).
+    // 변조 방지 체인.
     public string PreviousHash { get; set; } = string.Empty;
     public string CurrentHash { get; set; } = string.Empty;
 }
